@@ -1,0 +1,120 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Common
+{
+	[RequireComponent(typeof(FadingWindow))]
+	public class EndPanel : MonoBehaviour {
+		private const string endString = "Congratulations!\nYou received ";
+
+		public BasicLevelInterface controller;
+		public Text congratsText;
+		public Image achievement;
+		private FadingWindow fadingWindow;
+		
+		public void onClickNext()
+		{
+			// The flag passed to LoadNextLevel is false here and true in the no-upgrade and skip
+			// paths.
+			PlayerPrefManager.LoadNextLevel(false);
+			fadingWindow.FadeOut();
+		}
+
+		public void onClickNextNoUpgrade()
+		{
+			PlayerPrefManager.LoadNextLevel(true);
+			fadingWindow.FadeOut();
+		}
+		
+		public void onClickReplay()
+		{
+			fadingWindow.FadeOut();
+			controller.Replay();
+		}
+
+		public void onWin(string optionalEndString = "")
+		{
+			// Activated before FadeIn so the fade coroutine can start.
+			gameObject.SetActive(true);
+
+			// The win is saved before the achievement name and path are read.
+			PlayerPrefManager.SaveWonLevel();
+			if (optionalEndString.Length == 0)
+				congratsText.text = endString + PlayerPrefManager.GetAchievementName();
+			else
+				congratsText.text = optionalEndString + PlayerPrefManager.GetAchievementName();
+
+			string filename = PlayerPrefManager.GetAchievementPath();
+			// An empty path hides the achievement image, which is not re-enabled on a later win.
+			if (filename.Length == 0)
+				achievement.enabled = false;
+			else
+				achievement.sprite = Resources.Load<Sprite> (filename);
+
+			fadingWindow.FadeIn();
+			PlayerPrefManager.SetBottle(PlayerPrefManager.GetBottleId());
+		}
+
+		private void Awake() {
+			fadingWindow = GetComponent <FadingWindow>();
+		}
+		
+	}
+
+	[RequireComponent(typeof(FadingWindow))]
+	public class HintPanel : MonoBehaviour {
+		private FadingWindow fadingWindow;
+
+		public void onOpenPanel()
+		{
+			fadingWindow.FadeIn();
+		}
+
+		public void onClickTask()
+		{
+			
+		}
+
+		public void onClickHint()
+		{
+			
+		}
+
+		public void onContinue()
+		{
+			fadingWindow.FadeOut();
+		}
+
+		private void Awake()
+		{
+			fadingWindow = GetComponent <FadingWindow>();
+		}
+	}
+
+	[RequireComponent(typeof(FadingWindow))]
+	public class PlayPanel : MonoBehaviour {
+		public BasicLevelInterface controller;
+		private FadingWindow fadingWindow;
+
+		public void OnButtonSkipLevel()
+		{
+			PlayerPrefManager.LoadNextLevel(true);
+		}
+
+		public void OnButtonSelectLevel()
+		{
+			PlayerPrefManager.LoadLevelSelectPanel();
+		}
+		
+		public void OnButtonReplay()
+		{
+			fadingWindow.FadeOut();
+			controller.Replay();
+		}
+
+		private void Awake()
+		{
+			 fadingWindow = GetComponent <FadingWindow>();
+		}
+	}
+}
