@@ -27,6 +27,10 @@ public class SquarePuzzleManager : MonoBehaviour
         isWin = false;
       }
     }
+    if (isWin)
+    {
+      controller.Win();
+    }
   }
 
   void RotateRandomly() {

@@ -161,9 +161,8 @@ public class WitchcraftManager : MonoBehaviour
                 }
                 indexes.Add(i);
                 count++;
-                // Stops after bottles.Length distractors; with ingredients also listed, indexes
-                // can exceed the slots, so the recipe plus slot count must fit.
-                if (bottles.Length <= count) {
+                // Stops once ingredients and distractors fill every slot.
+                if (bottles.Length <= indexes.Count) {
                     break;
                 }
             }

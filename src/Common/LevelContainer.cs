@@ -65,7 +65,7 @@ namespace Common {
 			new LevelContainer("Scenes/LevelConstellations", 5, ConstellationTask, 17),
 			new LevelContainer("Scenes/LevelWitchcraft", 6, "", 18),
 			new LevelContainer("Scenes/LevelTransfusion", 3, TransfusionTask, 7),
-			new LevelContainer("Scenes/LevelConstellations", 5, BoxTask, 4),
+			new LevelContainer("Scenes/LevelConstellations", 6, ConstellationTask, 4),
 			new LevelContainer("Scenes/LevelEulerianPath/Cetus", 5, EulerianPathTask, 20),
 
 			new LevelContainer("Scenes/LevelWitchcraft", 7, "", 29, true),
@@ -76,8 +76,8 @@ namespace Common {
 			new LevelContainer("Scenes/LevelWitchcraft", 8, "", 25),
 			new LevelContainer("Scenes/LevelConstellations", 8, ConstellationTask, 4),
 			new LevelContainer("Scenes/LevelConstellations", 9, ConstellationTask, 1),
-			new LevelContainer("Scenes/LevelBox", 6, ConstellationTask, 3),
-			new LevelContainer("Scenes/LevelWitchcraft", 9, "", 30),
+			new LevelContainer("Scenes/LevelBox", 6, BoxTask, 3),
+			new LevelContainer("Scenes/LevelWitchcraft", 10, "", 30),
 		};
 	};
 }

@@ -117,4 +117,59 @@ namespace Common
 			 fadingWindow = GetComponent <FadingWindow>();
 		}
 	}
+
+	[RequireComponent(typeof(FadingWindow))]
+	public class StartPanel : MonoBehaviour {
+		public Text text;
+		public Image image;
+		private FadingWindow fadingWindow;
+
+		public void SetText(string value)
+		{
+			text.text = value;
+		}
+
+		public void SetImage(string path)
+		{
+			image.sprite = Resources.Load<Sprite> (path);
+		}
+
+		public void Show()
+		{
+			gameObject.SetActive(true);
+			fadingWindow.FadeIn();
+		}
+
+		private void Awake()
+		{
+			fadingWindow = GetComponent <FadingWindow>();
+			// Levels without a task leave the panel to their manager.
+			string task = PlayerPrefManager.GetTask();
+			if (task.Length > 0)
+			{
+				SetText(task);
+				Show();
+			}
+		}
+	}
+
+	[RequireComponent(typeof(FadingWindow))]
+	public class TransofrmationPanel : MonoBehaviour {
+		public Text titleText;
+		public Text mainText;
+		private FadingWindow fadingWindow;
+
+		public void ShowWindow(string title, string text)
+		{
+			gameObject.SetActive(true);
+			titleText.text = title;
+			mainText.text = text;
+			fadingWindow.FadeIn();
+		}
+
+		private void Awake()
+		{
+			fadingWindow = GetComponent <FadingWindow>();
+		}
+	}
 }
