@@ -104,7 +104,26 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
+        /// <summary>A new component whose serialized lists, arrays and strings are empty, never
+        /// null, as after Unity's serializer.</summary>
         internal static Component CreateComponent(Type type)
+        {
+            var component = Construct(type);
+            for (; type != typeof(Component); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && field.GetValue(component) == null)
+                    {
+                        if (field.FieldType.IsArray)
+                            field.SetValue(component, Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                        else if (field.FieldType == typeof(string))
+                            field.SetValue(component, "");
+                        else if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                            field.SetValue(component, Activator.CreateInstance(field.FieldType));
+                    }
+            return component;
+        }
+
+        private static Component Construct(Type type)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             var constructor = type.GetConstructor(all, null, Type.EmptyTypes, null);
@@ -261,6 +280,7 @@ namespace UnityEngine
                 component.gameObject.components.Remove(component);
                 return;
             }
+            DisableTree(go);
             foreach (var child in go.transform.children.ToArray())
                 DestroyNow(child.gameObject);
             foreach (var component in go.components.ToArray())
@@ -270,6 +290,19 @@ namespace UnityEngine
             if (go.transform.parent != null)
                 go.transform.parent.children.Remove(go.transform);
             objects.Remove(go);
+        }
+
+        /// <summary>Every behaviour of a hierarchy gets OnDisable before any is destroyed.</summary>
+        private static void DisableTree(GameObject go)
+        {
+            foreach (var behaviour in go.GetComponents<MonoBehaviour>())
+                if (behaviour.onEnableSent)
+                {
+                    behaviour.onEnableSent = false;
+                    Send(behaviour, "OnDisable");
+                }
+            foreach (var child in go.transform.children.ToArray())
+                DisableTree(child.gameObject);
         }
 
         private static void CheckTriggers()
@@ -367,7 +400,7 @@ namespace UnityEngine
             for (; type != null && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized)
+                    if (field.IsInitOnly || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsDefined(typeof(NonSerializedAttribute), false))
                         continue;
                     object value;
                     if (TryCopyValue(field.GetValue(from), map, out value))
@@ -416,7 +449,7 @@ namespace UnityEngine
                 copy = newList;
                 return true;
             }
-            if (!value.GetType().IsSerializable)
+            if (!value.GetType().IsDefined(typeof(SerializableAttribute), false))
                 return false;
             copy = RuntimeHelpers.GetUninitializedObject(value.GetType());
             CopyFields(value, copy, value.GetType(), map);

@@ -96,6 +96,13 @@ namespace UnityEngine
             Host.Refresh(this);
         }
 
+        /// <summary>Calls the named method on every behaviour of this object.</summary>
+        public void SendMessage(string methodName)
+        {
+            foreach (var behaviour in GetComponents<MonoBehaviour>())
+                Host.Send(behaviour, methodName);
+        }
+
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)
