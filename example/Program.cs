@@ -95,7 +95,9 @@ namespace Example
             int count;
             seen.TryGetValue(path, out count);
             seen[path] = count + 1;
-            listed.Add(new KeyValuePair<string, GameObject>(count == 0 ? path : path + "[" + count + "]", t.gameObject));
+            if (count > 0)
+                path += "[" + count + "]";
+            listed.Add(new KeyValuePair<string, GameObject>(path, t.gameObject));
             foreach (Transform child in t)
                 Walk(child, path + "/", listed, seen);
         }

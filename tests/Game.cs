@@ -50,6 +50,10 @@ namespace Tests
 
         public static T Get<T>(string name) { return Commands.Find(name).GetComponent<T>(); }
         public static string Text(string name) { return Get<UnityEngine.UI.Text>(name).text; }
-        public static bool Shown(string name) { return Commands.Show().Contains(name); }
+        public static bool Shown(string name)
+        {
+            try { return Commands.Find(name) != null; }
+            catch (System.ArgumentException) { return false; }
+        }
     }
 }
