@@ -489,7 +489,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("error: " + message); }
         public static void LogException(Exception exception) { Console.WriteLine("error: " + exception); }
     }
@@ -499,7 +498,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, int> values = new Dictionary<string, int>();
         public static int GetInt(string key, int defaultValue = 0) { int v; return values.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
     }

@@ -79,9 +79,9 @@ namespace UnityEngine.EventSystems
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current;
-        public GameObject currentSelectedGameObject;
+        private GameObject selected;
 
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+        public void SetSelectedGameObject(GameObject selectedObject) { selected = selectedObject; }
 
         private void OnEnable() { current = this; }
     }
