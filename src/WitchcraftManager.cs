@@ -126,7 +126,6 @@ public class WitchcraftManager : MonoBehaviour
     /// </summary>
     private bool SetBottlesForLevel() {
         Common.BottleList.BottleInfo[] bottleList = Common.BottleList.bottles;
-        int count = 0;
 
         int missingBottleId = -1;
         List<int> indexes = new List<int>();
@@ -160,7 +159,6 @@ public class WitchcraftManager : MonoBehaviour
                     continue;
                 }
                 indexes.Add(i);
-                count++;
                 // Stops once ingredients and distractors fill every slot.
                 if (bottles.Length <= indexes.Count) {
                     break;
