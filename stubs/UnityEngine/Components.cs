@@ -35,12 +35,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 size = LocalSize();
-                Vector3 scale = transform.lossyScale;
-                float w = Mathf.Abs(size.x * scale.x), h = Mathf.Abs(size.y * scale.y);
-                double angle = transform.rotation.eulerAngles.z * Math.PI / 180;
-                float c = Mathf.Abs((float)Math.Cos(angle)), s = Mathf.Abs((float)Math.Sin(angle));
-                return new Bounds(transform.TransformPoint(offset), new Vector3(c * w + s * h, s * w + c * h, 0));
+                return Bounds.Turned(transform.TransformPoint(offset), Vector3.Scale(LocalSize(), transform.lossyScale), transform.rotation);
             }
         }
 
@@ -131,11 +126,7 @@ namespace UnityEngine
             {
                 if (sprite == null)
                     return base.bounds;
-                Vector3 size = Vector3.Scale(sprite.bounds.size, transform.lossyScale);
-                double angle = transform.rotation.eulerAngles.z * Math.PI / 180;
-                float c = Mathf.Abs((float)Math.Cos(angle)), s = Mathf.Abs((float)Math.Sin(angle));
-                float w = Mathf.Abs(size.x), h = Mathf.Abs(size.y);
-                return new Bounds(transform.position, new Vector3(c * w + s * h, s * w + c * h, 0));
+                return Bounds.Turned(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale), transform.rotation);
             }
         }
     }

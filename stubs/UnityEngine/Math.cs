@@ -129,6 +129,15 @@ namespace UnityEngine
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 
+        /// <summary>The world box around a box of this size turned about z.</summary>
+        internal static Bounds Turned(Vector3 center, Vector3 size, Quaternion rotation)
+        {
+            double angle = rotation.eulerAngles.z * Math.PI / 180;
+            float c = Mathf.Abs((float)Math.Cos(angle)), s = Mathf.Abs((float)Math.Sin(angle));
+            float w = Mathf.Abs(size.x), h = Mathf.Abs(size.y);
+            return new Bounds(center, new Vector3(c * w + s * h, s * w + c * h, 0));
+        }
+
         public bool Intersects(Bounds other)
         {
             return min.x <= other.max.x && max.x >= other.min.x
