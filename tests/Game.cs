@@ -48,6 +48,8 @@ namespace Tests
             Run("wait 0.1");
         }
 
+        public static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
         public static T Get<T>(string name) { return Commands.Find(name).GetComponent<T>(); }
         public static string Text(string name) { return Get<UnityEngine.UI.Text>(name).text; }
         public static bool Shown(string name)

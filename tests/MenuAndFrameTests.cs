@@ -1,6 +1,5 @@
 using Common;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -8,8 +7,6 @@ namespace Tests
 {
     public class MenuAndFrameTests
     {
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
         [Fact]
         public void TheWelcomeShowsOnTheFirstVisitOnlyAndTheMenusSwitch()
         {
@@ -44,11 +41,11 @@ namespace Tests
             Assert.False(Game.Shown("Button 1/Checkmark"));
 
             Game.Run("click Button 2");
-            Assert.Equal("Scenes/MainMenu", Scene);
+            Assert.Equal("Scenes/MainMenu", Game.Scene);
             Game.Run("click Button 1");
-            Assert.Equal("Scenes/LevelTransfusion", Scene);
+            Assert.Equal("Scenes/LevelTransfusion", Game.Scene);
             Game.Run("load Scenes/MainMenu", "click Play");
-            Assert.Equal("Scenes/LevelTransfusion", Scene);
+            Assert.Equal("Scenes/LevelTransfusion", Game.Scene);
         }
 
         [Fact]
@@ -65,10 +62,10 @@ namespace Tests
             Assert.False(Game.Shown("HintPanel"));
 
             Game.Run("click Skip");
-            Assert.Equal("Scenes/LevelTransfusion", Scene);
+            Assert.Equal("Scenes/LevelTransfusion", Game.Scene);
             Assert.False(PlayerPrefManager.IsLevelCompleted(0));
             Game.Run("click Select");
-            Assert.Equal("Scenes/MainMenu", Scene);
+            Assert.Equal("Scenes/MainMenu", Game.Scene);
             Assert.Equal("Level Select", Game.Text("Title"));
         }
 
@@ -84,7 +81,7 @@ namespace Tests
             Assert.Equal("SpringWater", Game.Get<Image>("EndPanel/Bottle").sprite.name);
 
             string played = Game.Run("click Next", "wait 2");
-            Assert.Equal("Scenes/LevelBox", Scene);
+            Assert.Equal("Scenes/LevelBox", Game.Scene);
             Assert.Contains("sound: owl-upgrade", played);
             Assert.Equal("owlet", Game.Get<Image>("Owl").sprite.name);
             Assert.Equal("Metamorphose!", Game.Text("TransformationPanel/Title"));

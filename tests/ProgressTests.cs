@@ -1,15 +1,12 @@
 using System.Linq;
 using Common;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
 {
     public class ProgressTests
     {
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
         [Fact]
         public void WinningOpensTheNextLevelAndPlayGoesToTheLowestOpenLevelNotWon()
         {
@@ -23,7 +20,7 @@ namespace Tests
 
             PlayerPrefManager.LoadFirstOpenLevel();
             Game.Run("wait 0.1");
-            Assert.Equal("Scenes/LevelTransfusion", Scene);
+            Assert.Equal("Scenes/LevelTransfusion", Game.Scene);
             Game.Level(0);
             Game.Get<BasicLevelInterface>("Level").Win();
             Assert.Equal(2, PlayerPrefManager.GetOpenLevelCount());
@@ -48,7 +45,7 @@ namespace Tests
             Assert.True(OwlState.UpgradeOwlOnLoad);
             Assert.Equal(2, PlayerPrefManager.GetLevelIdForLastUpgrade());
             Game.Run("wait 0.1");
-            Assert.Equal("Scenes/LevelBox", Scene);
+            Assert.Equal("Scenes/LevelBox", Game.Scene);
             Assert.False(OwlState.UpgradeOwlOnLoad);
 
             foreach (var id in new[] { 2, 3 })
@@ -65,7 +62,7 @@ namespace Tests
             Game.Level(LevelList.Levels.Length - 1);
             PlayerPrefManager.LoadNextLevel(true);
             Game.Run("wait 0.1");
-            Assert.Equal("Scenes/MainMenu", Scene);
+            Assert.Equal("Scenes/MainMenu", Game.Scene);
             Assert.Equal("Level Select", Game.Text("Title"));
         }
 

@@ -3,15 +3,12 @@ using Common;
 using Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
 {
     public class TransfusionAndWitchcraftTests
     {
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
         [Fact]
         public void PouringFillsTheOtherJarKeepsTheSurplusAndTheTargetAmountWins()
         {
@@ -109,10 +106,10 @@ namespace Tests
             Game.Level(2);
             Assert.Equal("You are missing Lifestone. Get it first to complete your recipe.", Game.Text("MissingBottlePanel/Text"));
             Game.Run("click MissingGet");
-            Assert.Equal("Scenes/LevelTransfusion", Scene);
+            Assert.Equal("Scenes/LevelTransfusion", Game.Scene);
             Game.Level(2);
             Game.Run("click MissingNext");
-            Assert.Equal("Scenes/LevelBox", Scene);
+            Assert.Equal("Scenes/LevelBox", Game.Scene);
 
             PlayerPrefManager.SetBottle(2);
             Game.Level(2);
