@@ -71,10 +71,11 @@ namespace Tests
             Assert.Equal("Spring\nWater", Game.Text("RecipeForTwo/Result/Name"));
             Assert.Equal("SpringWater", Game.Get<UnityEngine.UI.Image>("RecipeForTwo/Result").sprite.name);
 
-            string played = Game.Run("click Start", "drag " + Slot(0) + " 0 100");
+            string first = Slot(0), second = Slot(3);
+            string played = Game.Run("click Start", "drag " + first + " 0 100");
             Assert.Contains("sound: brew", played);
             Assert.False(Game.Shown("EndPanel"));
-            Game.Run("drag " + Slot(3) + " 0 100");
+            Game.Run("drag " + second + " 0 100");
             Assert.Equal("Congratulations!\nYou received Spring\nWater", Game.Text("EndPanel/Text"));
             Assert.False(PlayerPrefManager.IsBottleAchieved(0));
             Assert.False(PlayerPrefManager.IsBottleAchieved(3));
