@@ -67,8 +67,8 @@ public class Bomb : MonoBehaviour
             }
             SoundManager.instance.PlayOneShot(explosionAudioClip);
             renderer.enabled = false;
-            // Hidden at once but kept active until the sound ends, then deactivated only if no
-            // power is left, so a bomb with power left can be dragged again.
+            // Hidden at once but kept active until the sound ends, then deactivated if no power
+            // is left, else shown again so it can be dragged again.
             Invoke("DeactivateIfDrained", explosionAudioClip.length);
         }
         if (manager.IsWin())
@@ -92,6 +92,10 @@ public class Bomb : MonoBehaviour
         if (bombPower == 0)
         {
             gameObject.SetActive(false);
+        }
+        else
+        {
+            renderer.enabled = true;
         }
     }
 }

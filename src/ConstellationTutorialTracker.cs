@@ -139,6 +139,8 @@ public class ConstellationTutorialTracker : MonoBehaviour
             CompleteTarget();
             return true;
         }
+        // A drop outside the target shows the hint again for the same move.
+        draggingHint.enabled = true;
         return false;
     }
 

@@ -48,10 +48,9 @@ public class MissingBottlePanel : MonoBehaviour {
         gameObject.SetActive(true);
         string path = Common.BottleList.bottles[id].path;
         congratsText.text = string.Format(endString, Common.BottleList.bottles[id].name);
-        // With an empty path the image stays disabled; the else branch never re-enables it.
-        if (path.Length == 0) {
-            bottle.enabled = false;
-        } else {
+        // With an empty path the image is disabled; a later bottle with a path shows it again.
+        bottle.enabled = path.Length != 0;
+        if (path.Length != 0) {
             bottle.sprite = Resources.Load<Sprite>(path);
         }
         fadingWindow.FadeIn();

@@ -13,9 +13,9 @@ public class SquarePuzzleManager : MonoBehaviour
   public void OnPuzzlePieceChanges(Button button)
   {
     if (isWin) return;
-    // The angle is truncated to int before the 360 test, so drift still wraps to 0; e.g. 270.0001
-    // becomes 270, plus 90 gives 0.
-    float z = (int)button.transform.eulerAngles.z + rotationAngle == 360 ? 0 : button.transform.eulerAngles.z + rotationAngle;
+    // The angle is rounded to int before the 360 test, so drift still wraps to 0; e.g. 270.0001
+    // or 269.9999 becomes 270, plus 90 gives 0.
+    float z = Mathf.RoundToInt(button.transform.eulerAngles.z) + rotationAngle == 360 ? 0 : button.transform.eulerAngles.z + rotationAngle;
     button.transform.eulerAngles = new Vector3(0, 0, z);
     // Won only when every piece reads 0 after truncation; after that, clicks are ignored until
     // Replay.

@@ -17,7 +17,7 @@ public class TransfusionManager : MonoBehaviour
   public void OnJarPicked()
   {
     if (draggingHint != null) {
-      GameObject.Destroy(draggingHint);
+      GameObject.Destroy(draggingHint.gameObject);
     }
   }
 

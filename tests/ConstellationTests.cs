@@ -64,6 +64,12 @@ namespace Tests
 
             Game.Run("drag Star_1 100 -250");
             Assert.True(Game.Shown("EndPanel"));
+
+            // With power left after the blast, the bomb shows again once its sound ends.
+            Game.Level(33);
+            Game.Run("drag Bomb_0 -166 365", "wait 1");
+            Assert.False(Game.Shown("Star_0"));
+            Assert.True(Game.Get<SpriteRenderer>("Bomb_0").enabled);
         }
 
         [Theory]

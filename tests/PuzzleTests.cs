@@ -126,6 +126,12 @@ namespace Tests
         {
             Game.Start();
             Game.Run("load Scenes/LevelSquarePuzzle");
+            // An angle that drifted just below 270 still turns upright.
+            var drifted = Commands.Find("Piece0").transform;
+            drifted.eulerAngles = new Vector3(0, 0, 269.99f);
+            Game.Run("click Piece0");
+            Assert.Equal(0, drifted.eulerAngles.z);
+            drifted.eulerAngles = new Vector3(0, 0, 90);
             for (int i = 0; i < 4; i++)
             {
                 var piece = Commands.Find("Piece" + i).transform;

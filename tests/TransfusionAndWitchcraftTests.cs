@@ -23,7 +23,7 @@ namespace Tests
             Assert.Equal("2/3L", Game.Text("Jar_0/Canvas/CapacityText"));
             Assert.Equal("1/1L", Game.Text("Jar_2/Canvas/CapacityText"));
             Assert.Equal(new Vector3(400, 390), Commands.Find("Jar_0").transform.position);
-            Assert.Null(Game.Get<DraggingHint>("DraggingHint(Clone)"));
+            Assert.False(Game.Shown("DraggingHint(Clone)"));
 
             Game.Run("click Replay");
             Assert.Equal("3/3L", Game.Text("Jar_0/Canvas/CapacityText"));
@@ -52,6 +52,10 @@ namespace Tests
             drag.OnEndDrag(data);
             Game.Run("wait 1");
             Assert.Equal(new Vector3(400, 390), jar.transform.position);
+
+            // Released where it had already stopped, it still moves on the next drag.
+            Game.Run("drag Jar_0 260 770");
+            Assert.Equal("1/1L", Game.Text("Jar_2/Canvas/CapacityText"));
         }
 
         static string Slot(int bottle)

@@ -24,7 +24,7 @@ namespace Common {
                                                        new BottleInfo("Tiger\nLily", "Bottles/TigerLily"),
                                                        new BottleInfo("Dragonstone", "Bottles/DragonStone"),
                                                        new BottleInfo("Lava", "Bottles/Lava"),
-                                                       new BottleInfo("Sunstone", "Bottles/MoonSalt"),
+                                                       new BottleInfo("Sunstone", "Bottles/SunStone"),
                                                        new BottleInfo("Dragonflame", "Bottles/DragonFlame"),
                                                        new BottleInfo("Black\nWidow", "Bottles/BlackWidow"),
                                                        new BottleInfo("Arcane\nCrystal", "Bottles/ArcaneCrystal"),

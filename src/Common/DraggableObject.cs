@@ -39,9 +39,14 @@ namespace Common {
 
 		public void MoveToTargetPosition(bool needMoving = true) {
 			// Only one movement coroutine runs at a time; new drag targets just update
-			// targetPosition, which the running loop reads each frame.
-			if (needMoving && movingCoroutine == null)
-				movingCoroutine = StartCoroutine(MoveToTargetPositionCoroutine());
+			// targetPosition, which the running loop reads each frame. A piece already at its
+			// target finishes the coroutine at once, so that handle is not kept.
+			if (needMoving && movingCoroutine == null) {
+				bool arrived = (targetPosition - transform.position).sqrMagnitude <= 1e-6f;
+				var coroutine = StartCoroutine(MoveToTargetPositionCoroutine());
+				if (!arrived)
+					movingCoroutine = coroutine;
+			}
 			else if (!needMoving && movingCoroutine != null)
 				movingCoroutine = null;
 		}

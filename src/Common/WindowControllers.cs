@@ -45,10 +45,9 @@ namespace Common
 				congratsText.text = optionalEndString + PlayerPrefManager.GetAchievementName();
 
 			string filename = PlayerPrefManager.GetAchievementPath();
-			// An empty path hides the achievement image, which is not re-enabled on a later win.
-			if (filename.Length == 0)
-				achievement.enabled = false;
-			else
+			// An empty path hides the achievement image; a later win with a path shows it again.
+			achievement.enabled = filename.Length != 0;
+			if (filename.Length != 0)
 				achievement.sprite = Resources.Load<Sprite> (filename);
 
 			fadingWindow.FadeIn();
