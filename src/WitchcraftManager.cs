@@ -159,8 +159,9 @@ public class WitchcraftManager : MonoBehaviour
                     continue;
                 }
                 indexes.Add(i);
-                // Stops once ingredients and distractors fill every slot.
-                if (bottles.Length <= indexes.Count) {
+                // Stops once ingredients and distractors fill every slot, unless the owned result
+                // is still to be found.
+                if (bottles.Length <= indexes.Count && !Common.PlayerPrefManager.IsBottleAchieved(recipe.result)) {
                     break;
                 }
             }

@@ -28,6 +28,11 @@ namespace Tests
             Assert.Equal(Star.lineIntersect, Width("Line1"));
             Assert.True(Game.Shown("Tutorial/HintText"));
             Assert.True(Game.Get<Common.DraggableObject>("Star_2").enabled);
+
+            // Replay right after a release stops the star where it starts.
+            Example.Commands.Drag(Example.Commands.Find("Star_2"), new Vector3(0, 100));
+            Game.Run("click Replay");
+            Assert.Equal(new Vector3(0, -300), Example.Commands.Find("Star_2").transform.position);
         }
 
         [Fact]

@@ -133,6 +133,11 @@ namespace Tests
             var ids = Enumerable.Range(0, 6).Select(i => Game.Get<Bottle>("Slot" + i).GetId()).ToArray();
             Assert.Equal(6, ids.Distinct().Count());
             Assert.Subset(ids.ToHashSet(), new[] { 6, 0, 1 }.ToHashSet());
+
+            // Its result, owned too, is found past the filled slots.
+            PlayerPrefManager.SetBottle(25);
+            Game.Level(32);
+            Assert.Equal("You have already brewed Potion of\nTranquility", Game.Text("EndPanel/Text"));
         }
     }
 }

@@ -47,8 +47,10 @@ namespace Common {
 				if (!arrived)
 					movingCoroutine = coroutine;
 			}
-			else if (!needMoving && movingCoroutine != null)
+			else if (!needMoving && movingCoroutine != null) {
+				StopCoroutine(movingCoroutine);
 				movingCoroutine = null;
+			}
 		}
 
 		static private Vector3 GetMousePositionInWorld() {
