@@ -25,7 +25,7 @@ public class ButtonManager : MonoBehaviour
     {
         for (int i = 0; i < times; i++)
         {
-            var desiredAngle = (int)button.transform.eulerAngles.z + rotationAngle == 360 ? 0 : button.transform.eulerAngles.z + rotationAngle;
+            var desiredAngle = Mathf.RoundToInt(button.transform.eulerAngles.z) + rotationAngle == 360 ? 0 : button.transform.eulerAngles.z + rotationAngle;
             button.transform.eulerAngles = new Vector3(0, 0, desiredAngle);
             // Example of one turn: exits {A,B,C,D} become {B,C,D,A}.
             var tmp = exits[0];
