@@ -42,7 +42,7 @@ namespace Common {
 			// targetPosition, which the running loop reads each frame. A piece already at its
 			// target finishes the coroutine at once, so that handle is not kept.
 			if (needMoving && movingCoroutine == null) {
-				bool arrived = (targetPosition - transform.position).sqrMagnitude <= 1e-6f;
+				bool arrived = IsAtTarget();
 				var coroutine = StartCoroutine(MoveToTargetPositionCoroutine());
 				if (!arrived)
 					movingCoroutine = coroutine;
@@ -51,6 +51,10 @@ namespace Common {
 				StopCoroutine(movingCoroutine);
 				movingCoroutine = null;
 			}
+		}
+
+		private bool IsAtTarget() {
+			return (targetPosition - transform.position).sqrMagnitude <= 1e-6f;
 		}
 
 		static private Vector3 GetMousePositionInWorld() {
@@ -100,7 +104,7 @@ namespace Common {
 
 		private System.Collections.IEnumerator MoveToTargetPositionCoroutine()
 		{
-			while ((targetPosition - transform.position).sqrMagnitude > 1e-6f) {
+			while (!IsAtTarget()) {
 				var currentPosition = transform.position;
 				var distanceToTarget = (targetPosition - currentPosition).magnitude;
 
